@@ -45,7 +45,7 @@ namespace JalbeRix.OpenDelivery
         public ContactPhones contactPhones { set; get; }
         public string logoURL { set; get; }
         public string bannerURL { set; get; }
-        public string MyPrcreatedAtoperty { set; get; }
+        public string createdAt { set; get; }
     }
 
     /// <summary>

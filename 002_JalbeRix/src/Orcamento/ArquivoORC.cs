@@ -737,9 +737,8 @@ namespace JalbeRix.Orcamento
 
             foreach (FileInfo fi in arquivos)
             {
-                // Only files written today are kept. The dataOrcamento argument is not used in
-                // this filter.
-                if (fi.LastWriteTime.Date == DateTime.Now.Date)
+                // Only files written on dataOrcamento are kept.
+                if (fi.LastWriteTime.Date == dataOrcamento.Date)
                 {
                     orcamento orc = RecuperaOrcamento(fi, false);
                     if (orc != null)
