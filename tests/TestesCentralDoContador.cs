@@ -152,19 +152,27 @@ namespace Testes
         public void J5_SincronizacaoManualEnviaVendasEArquivosEMostraErros()
         {
             var antigo = DateTime.Now.AddMonths(-1);
+            var recusada = new Venda { dt_nota = antigo, Serie = "1", Numero = 12, XmlNFe = "nao e xml" };
             Ambiente.Gravar(new Venda { dt_nota = antigo, Serie = "1", Numero = 10, XmlNFe = "<NFe>10</NFe>" },
-                new Venda { dt_nota = DateTime.Now.AddMonths(-3), Serie = "1", Numero = 11, XmlNFe = "<NFe>11</NFe>" });
+                new Venda { dt_nota = DateTime.Now.AddMonths(-3), Serie = "1", Numero = 11, XmlNFe = "<NFe>11</NFe>" }, recusada);
             File.WriteAllText(Path.Combine(pastaXml, "nota.xml"), "<NFe>arquivo</NFe>");
             File.WriteAllText(Path.Combine(pastaXml, "ruim.xml"), "isto nao e xml");
             foreach (var f in Directory.GetFiles(pastaXml)) File.SetLastWriteTime(f, antigo);
             SalvarPastas(pastaXml);
             using (var tela = AbrirTela())
             {
+                var status = Controle<TextBox>(tela, "txtPDC_Status");
                 Controle<Button>(tela, "cmdPlataformaDC").PerformClick();
-                var status = Controle<TextBox>(tela, "txtPDC_Status").Text;
-                Assert.Contains("Total Arquivo: 2\r\nProcessados: 1\r\nErros: 1\r\nConcluído", status);
-                Assert.Contains("ruim.xml: ", status);
+                Assert.Contains("Total Arquivo: 4\r\nProcessados: 2\r\nErros: 2\r\nConcluído", status.Text);
+                Assert.Contains("\r\nVenda " + recusada.id_Venda + ": ", status.Text);
+                Assert.Contains("ruim.xml: ", status.Text);
                 Assert.Equal(DateTime.Now.Date, Controle<DateTimePicker>(tela, "txtPdcUltimaSincronizacao").Value.Date);
+                // Each click counts from zero: only the refused sale and the bad file are tried again.
+                Controle<Button>(tela, "cmdPlataformaDC").PerformClick();
+                Assert.Contains("Total Arquivo: 2\r\nProcessados: 0\r\nErros: 2\r\n", status.Text);
+                PlataformaDoContador.Program.SQL_Server_Ativo = false;
+                Controle<Button>(tela, "cmdPlataformaDC").PerformClick();
+                Assert.Contains("Total Arquivo: 1\r\nProcessados: 0\r\nErros: 1\r\n", status.Text);
             }
             var recebidos = Directory.GetFiles(pastaRecebidos).Select(File.ReadAllText).OrderBy(x => x).ToArray();
             Assert.Equal(new[] { "<NFe>10</NFe>", "<NFe>arquivo</NFe>" }, recebidos);

@@ -22,6 +22,10 @@ namespace JalbeRix.PlataformaDoContador
         /// The platform's address: the database's when it answers, else the one kept in the cfg file.
         /// </summary>
         public string EndPointUrl = "";
+        /// <summary>
+        /// Set by Sincronizar_SQL: the Sincronizar_Arquivos after it adds to its statistics.
+        /// </summary>
+        private bool somarArquivos;
 
         private static string ArquivoCfg { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlataformaDoContador.cfg"); } }
         /// <summary>
@@ -61,7 +65,8 @@ namespace JalbeRix.PlataformaDoContador
         /// </summary>
         public void Sincronizar_SQL(DateTime inicio, DateTime fim, bool reenviar, bool gravarUltimaSinc)
         {
-            Iniciar();
+            Iniciar(false);
+            somarArquivos = true;
             try
             {
                 var horaSinc = DateTime.Now;
@@ -97,11 +102,13 @@ namespace JalbeRix.PlataformaDoContador
 
         /// <summary>
         /// Sends each *.xml under the source folders; files last written in the current month only
-        /// with mesAtual, and without reenviar, the files already sent are skipped.
+        /// with mesAtual, and without reenviar, the files already sent are skipped. Right after a
+        /// Sincronizar_SQL it adds to that sync's statistics, else it starts them afresh.
         /// </summary>
         public void Sincronizar_Arquivos(bool reenviar, bool mesAtual)
         {
-            Iniciar();
+            Iniciar(somarArquivos);
+            somarArquivos = false;
             try
             {
                 var enviados = new HashSet<string>(File.Exists(ArquivoEnviados) ? File.ReadAllLines(ArquivoEnviados) : new string[0]);
@@ -117,7 +124,7 @@ namespace JalbeRix.PlataformaDoContador
                     arquivos.AddRange(Directory.GetFiles(pasta, "*.xml", SearchOption.AllDirectories)
                         .Where(a => (mesAtual || File.GetLastWriteTime(a) < inicioMes) && (reenviar || !enviados.Contains(a))));
                 }
-                estatistica.TotalArquivos = arquivos.Count;
+                estatistica.TotalArquivos += arquivos.Count;
                 Notificar();
 
                 foreach (var arquivo in arquivos)
@@ -172,9 +179,11 @@ namespace JalbeRix.PlataformaDoContador
             Notificar();
         }
 
-        private void Iniciar()
+        private void Iniciar(bool somar)
         {
-            estatistica = new Estatistica { Sincronizando = true };
+            if (!somar)
+                estatistica = new Estatistica();
+            estatistica.Sincronizando = true;
             Notificar();
         }
 
