@@ -5,8 +5,7 @@ set -e
 raiz=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 faltam=""
 command -v mono >/dev/null || faltam="$faltam mono-complete"
-command -v xvfb-run >/dev/null || faltam="$faltam xvfb"
-command -v xauth >/dev/null || faltam="$faltam xauth"
+command -v Xvfb >/dev/null || faltam="$faltam xvfb"
 command -v pg_ctlcluster >/dev/null || faltam="$faltam postgresql"
 if [ -n "$faltam" ]; then
   apt-get update -qq
