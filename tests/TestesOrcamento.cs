@@ -65,6 +65,8 @@ namespace Testes
             Arquivo("d.fin", Validade(-1));
             Arquivo("e.orc", Item("789", "1", "2", "X"));
             File.SetLastWriteTime(Path.Combine(importacao, "e.orc"), DateTime.Now.AddDays(-3));
+            Arquivo("F.orc", Item("789", "1", "2", "X"));
+            Arquivo("F.can");
             var arquivo = new ArquivoORC();
 
             arquivo.CarregarListaOrcamentos();
@@ -73,6 +75,15 @@ namespace Testes
 
             arquivo.CarregarListaOrcamentos(DateTime.Now.AddDays(-3));
             Assert.Equal(new[] { "e" }, arquivo.ListaOrcamentos.Select(o => o.Codigo));
+
+            ParametrosSQL.Orcamento.DiretorioImportacao.Valor = Path.Combine(importacao, "nenhuma");
+            using (var dialogos = new Dialogos())
+            {
+                arquivo = new ArquivoORC();
+                arquivo.CarregarListaOrcamentos();
+                Assert.Equal(new[] { "Erro na configuração de Orçamento", "Erro na configuração de Orçamento" }, dialogos.Titulos);
+            }
+            Assert.Empty(arquivo.ListaOrcamentos);
         }
 
         [Fact]
@@ -146,6 +157,17 @@ namespace Testes
             Assert.Equal(new object[] { "ARROZ, TIPO 1", 1.5m, "99" }, new object[] { item.Descricao, item.ValorUnitario, item.Tipo });
             Assert.Equal(new[] { "000456", "pf", "123.456.789-00" }, new[] { arquivo.OrcamentoAtivo.Cliente.Codigo, arquivo.OrcamentoAtivo.Cliente.Tipo, arquivo.OrcamentoAtivo.Cliente.CpfCnpj });
             Assert.Equal(2m, arquivo.OrcamentoAtivo.Desconto);
+        }
+
+        [Fact]
+        public void J7_LinhaDeClienteCurtaNaoAbortaACarga()
+        {
+            Arquivo("q8.orc", Item("789", "1", "2", "X"));
+            Arquivo("q8.fin", "00212");
+            var arquivo = new ArquivoORC();
+
+            Assert.True(arquivo.CarregarOrcamento("q8"));
+            Assert.Equal("12", arquivo.OrcamentoAtivo.Cliente.Codigo.Trim());
         }
 
         [Fact]

@@ -21,6 +21,9 @@ namespace JalbeRix.Orcamento
 
         protected bool Delimitado = true;
         protected bool NomeClienteExtendido = false;
+        // Taken by the thread that reads the list's FIN files and by the export that switches
+        // Delimitado, so the thread never parses with the flag switched off.
+        private readonly object travaFIN = new object();
 
         public override ParametrosSQL.Orcamento.TipoOrcamento TipoOrcamento { get; set; } = ParametrosSQL.Orcamento.TipoOrcamento.ArquivoORC;
 
@@ -115,6 +118,7 @@ namespace JalbeRix.Orcamento
                 catch { };
             }
 
+            lock (travaFIN)
             if (DiretorioExportacao != "")
             {
                 StringBuilder arqCupomFIN = new StringBuilder();
@@ -155,7 +159,7 @@ namespace JalbeRix.Orcamento
                         if (!string.IsNullOrEmpty(s1)) campoLivre = s1;
 
                         s1 = System.Text.RegularExpressions.Regex.Match(item.Obs, "<ORC>(.*)</ORC>").Groups[1].Value;
-                        if (!string.IsNullOrEmpty(s1)) if (!codigos_orc.Contains(s1 + ";")) codigos_orc += s1 + ";";
+                        if (!string.IsNullOrEmpty(s1)) if (!(";" + codigos_orc).Contains(";" + s1 + ";")) codigos_orc += s1 + ";";
                     }
                     arqCupomORC.Append(Formata(campoLivre, 20) + Separador());   //CAMPO 15 CAMPO LIVRE
 
@@ -257,7 +261,7 @@ namespace JalbeRix.Orcamento
                 arqCupomFIN.Append(Formata("011", 3) + Separador() + Formata(cupom.DataHoraEmissao) + Environment.NewLine);
 
                 //obs dos orçamentos
-                foreach (orcamento orc in ListarOrcamentosVendidos())
+                foreach (orcamento orc in LOrcs)
                 {
                     arqCupomFIN.Append(Formata("006", 3) + Separador() + Formata(orc.Obs, 100) + Environment.NewLine);
                 }
@@ -271,7 +275,7 @@ namespace JalbeRix.Orcamento
                 File.WriteAllText(DiretorioLog + cupom.IdentificacaoCupom + ".FIN", arqCupomFIN.ToString(), Encoding.Default);
                 File.WriteAllText(DiretorioLog + cupom.IdentificacaoCupom + ".ORC", arqCupomORC.ToString(), Encoding.Default);
             }
-            // The sold-quote list is cleared only after the 006 records have been written from it.
+            // The sold-quote list is cleared only after the export.
             ListarOrcamentosVendidos().Clear();
         }
 
@@ -292,7 +296,7 @@ namespace JalbeRix.Orcamento
                 if (ListaOrcamentos_ == null)
                 {
                     CarregarListaOrcamentos();
-                    ListaOrcamentos_ = ListaOrcamentos.ToList();
+                    lock (travaFIN) ListaOrcamentos_ = ListaOrcamentos.ToList();
                 }
                 orcamento orcListaOrcamentos = ListaOrcamentos_.Where(o => o.Codigo == codOrc).FirstOrDefault();
                 if (orcListaOrcamentos == null)
@@ -371,10 +375,10 @@ namespace JalbeRix.Orcamento
 
         private FileInfo[] ListaArquivos()
         {
-            if (!VerificaDiretorio()) return null;
+            if (!VerificaDiretorio()) return new FileInfo[0];
 
             DirectoryInfo di = new DirectoryInfo(DiretorioImportacao);
-            var listaCans = di.GetFiles("*.can").Select(p => p.Name).ToArray();
+            var listaCans = di.GetFiles("*.can").Select(p => p.Name.ToLower()).ToArray();
             var arquivosORC = di.GetFiles("*.orc");
 
             //MOVE PARA O ARQUIVO MORTO OS ARQUIVOS CANCELADOS OU MAIS ANTIGOS QUE O PRAZO CONFIGURADO
@@ -514,7 +518,7 @@ namespace JalbeRix.Orcamento
                     // customer code 6, type 1, CPF/CNPJ 18, RG/IE 20, name 30 (or 50 with
                     // NomeLongo.txt). With the normal name, address starts at 3+6+1+18+20+30 = 78.
                     // Every later field shifts by tam.
-                    orc.Cliente.Codigo = txtCli.Substring(3, 6);
+                    orc.Cliente.Codigo = txtCli.PadRight(9).Substring(3, 6);
                     try
                     {
                         // A short line is padded to 120 so the early fields do not throw. Fields
@@ -640,7 +644,7 @@ namespace JalbeRix.Orcamento
 
                 //BLOCO VALIDADE
                 string validade = txtFin.FirstOrDefault(l => l.StartsWith("013"));
-                if (validade != "")
+                if (!string.IsNullOrEmpty(validade))
                 {
                     try
                     {
@@ -723,7 +727,7 @@ namespace JalbeRix.Orcamento
 
             // The FIN details and the expiry check run on a separate thread. The list is returned
             // filled with file data only, and expired entries disappear from it later.
-            System.Threading.Thread thArquivosMorto = new System.Threading.Thread(() => RecuperaFIN(listaOrcamentos));
+            System.Threading.Thread thArquivosMorto = new System.Threading.Thread(() => { lock (travaFIN) RecuperaFIN(listaOrcamentos); });
             thArquivosMorto.Start();
         }
 
@@ -748,7 +752,7 @@ namespace JalbeRix.Orcamento
                 }
             }
 
-            System.Threading.Thread thArquivosMorto = new System.Threading.Thread(() => RecuperaFIN(listaOrcamentos));
+            System.Threading.Thread thArquivosMorto = new System.Threading.Thread(() => { lock (travaFIN) RecuperaFIN(listaOrcamentos); });
             thArquivosMorto.Start();
         }
 

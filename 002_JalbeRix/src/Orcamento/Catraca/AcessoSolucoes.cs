@@ -79,13 +79,15 @@ namespace JalbeRix.Orcamento.Catraca
         private bool VerificarConfiguracoes()
         {
             // Reads the folder on every call, so a changed setting takes effect without restart; a
-            // blank folder means the turnstile is off.
-            diretorio = ParametrosSQL.Catraca.AcessoSolucoes.Diretorio.Valor.Trim();
-            if (string.IsNullOrWhiteSpace(diretorio))
+            // blank folder means the turnstile is off. The field is set once, complete, since an
+            // earlier call's thread may be reading it.
+            var pasta = ParametrosSQL.Catraca.AcessoSolucoes.Diretorio.Valor.Trim();
+            if (string.IsNullOrWhiteSpace(pasta))
                 return false;
 
-            if (!diretorio.EndsWith("\\"))
-                diretorio += "\\";
+            if (!pasta.EndsWith("\\"))
+                pasta += "\\";
+            diretorio = pasta;
 
             // Throws on the caller's thread, before any thread starts, when the folder is missing.
             if (!Directory.Exists(diretorio))
