@@ -83,7 +83,7 @@ namespace JalbeRix.PlataformaDoContador
 
                     foreach (var venda in vendas)
                     {
-                        if (Enviar("Venda " + venda.id_Venda, () => Encoding.UTF8.GetBytes(DAL.daoVendas.BuscarNFe(venda.id_Venda))))
+                        if (Enviar("Venda " + venda.id_Venda, () => Encoding.UTF8.GetBytes(venda.XmlNFe)))
                         {
                             venda.EnviadoPDC = true;
                             db.SaveChanges();
