@@ -2,6 +2,7 @@ using JalbeRix;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -32,6 +33,16 @@ namespace Testes
             var pasta = Path.Combine(Path.GetTempPath(), "testes_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pasta);
             return pasta;
+        }
+
+        /// <summary>
+        /// Waits, up to five seconds, until the condition holds.
+        /// </summary>
+        public static void Aguardar(Func<bool> condicao)
+        {
+            var relogio = Stopwatch.StartNew();
+            while (!condicao() && relogio.ElapsedMilliseconds < 5000)
+                System.Threading.Thread.Sleep(50);
         }
 
         public static void Gravar<T>(params T[] registros) where T : class

@@ -2,7 +2,6 @@ using JalbeRix;
 using JalbeRix.Orcamento.Catraca;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -23,9 +22,7 @@ namespace Testes
 
         private string[] Pacotes(int quantos)
         {
-            var relogio = Stopwatch.StartNew();
-            while (Directory.GetFiles(pasta).Length < quantos && relogio.ElapsedMilliseconds < 5000)
-                Thread.Sleep(50);
+            Ambiente.Aguardar(() => Directory.GetFiles(pasta).Length >= quantos);
             Thread.Sleep(100);
             return Directory.GetFiles(pasta).OrderBy(f => f).Select(f => File.ReadAllText(f, Encoding.GetEncoding("ISO-8859-1"))).ToArray();
         }

@@ -1,10 +1,8 @@
 using JalbeRix;
 using JalbeRix.Orcamento;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 namespace Testes
@@ -46,13 +44,6 @@ namespace Testes
             return "013" + DateTime.Now.AddDays(dias).ToString("yyyyMMddHHmmss");
         }
 
-        private static void Aguardar(Func<bool> condicao)
-        {
-            var relogio = Stopwatch.StartNew();
-            while (!condicao() && relogio.ElapsedMilliseconds < 5000)
-                Thread.Sleep(50);
-        }
-
         [Fact]
         public void J6_ListaSemCanceladosAntigosEVencidosENaDataPedida()
         {
@@ -70,7 +61,7 @@ namespace Testes
             var arquivo = new ArquivoORC();
 
             arquivo.CarregarListaOrcamentos();
-            Aguardar(() => arquivo.ListaOrcamentos.Count < 3);
+            Ambiente.Aguardar(() => arquivo.ListaOrcamentos.Count < 3);
             Assert.Equal(new[] { "a", "e" }, arquivo.ListaOrcamentos.Select(o => o.Codigo).OrderBy(c => c));
 
             arquivo.CarregarListaOrcamentos(DateTime.Now.AddDays(-3));
