@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Installs what is missing (Debian), starts PostgreSQL and creates the shop's database from
-# 002_JalbeRix/sql/schema.sql. Run by testar.sh and iniciar.sh.
+# JalbeRix/sql/schema.sql. Run by testar.sh and iniciar.sh.
 set -e
 raiz=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 faltam=""
@@ -17,4 +17,4 @@ su postgres -c "psql -qtAc \"SELECT 1 FROM pg_roles WHERE rolname='welrorel'\"" 
   || su postgres -c "psql -qc \"CREATE ROLE welrorel LOGIN PASSWORD 'welrorel'\""
 su postgres -c "psql -qtAc \"SELECT 1 FROM pg_database WHERE datname='welrorel'\"" | grep -q 1 \
   || su postgres -c "createdb -O welrorel welrorel"
-PGPASSWORD=welrorel psql -q -h 127.0.0.1 -U welrorel -d welrorel -f "$raiz/002_JalbeRix/sql/schema.sql"
+PGPASSWORD=welrorel psql -q -h 127.0.0.1 -U welrorel -d welrorel -f "$raiz/JalbeRix/sql/schema.sql"

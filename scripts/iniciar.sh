@@ -10,4 +10,4 @@ PGPASSWORD=welrorel psql -q -h 127.0.0.1 -U welrorel -d welrorel -c \
 export MONO_IOMAP=all
 mono stubs/Receptor/bin/Debug/net48/Receptor.exe http://127.0.0.1:8085/ "${RECEBIDOS:-/tmp/recebidos}" &
 trap "kill $!" EXIT
-mono 001_CentralDoContador/bin/Debug/net48/CentralDoContador.exe
+mono CentralDoContador/bin/Debug/net48/CentralDoContador.exe
