@@ -17,7 +17,7 @@ namespace JalbeRix.LOG
         /// </summary>
         public static void Salvar(DateTime dataEmissao, string serieDocumento, int numeroDocumento, List<string> mensagensErro)
         {
-            var filename = Log_FileName(dataEmissao, serieDocumento.ToString(), numeroDocumento);
+            var filename = Log_FileName(dataEmissao, serieDocumento, numeroDocumento);
 
             var erros = new StringBuilder();
             foreach (var msg in mensagensErro)

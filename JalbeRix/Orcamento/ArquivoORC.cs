@@ -416,21 +416,21 @@ namespace JalbeRix.Orcamento
 
         public void RecuperaFIN(SortableBindingList<orcamento> orcs)
         {
-            List<orcamento> orcsExclair = new List<orcamento>();
+            List<orcamento> orcsExcluir = new List<orcamento>();
             foreach (orcamento orc in orcs.ToList())
             {
                 RecuperaFIN(orc, false);
 
-                // A Validade of DateTime(1,1,1) means the FIN gave no expiry, and such quotes are
+                // A Validade of DateTime.MinValue means the FIN gave no expiry, and such quotes are
                 // never archived here.
-                if (orc.Validade != new DateTime(1, 1, 1))
+                if (orc.Validade != DateTime.MinValue)
                     if (orc.Validade.Ticks < DateTime.Now.Ticks)
                     {
-                        orcsExclair.Add(orc);
+                        orcsExcluir.Add(orc);
                     }
             }
 
-            foreach (orcamento orc in orcsExclair)
+            foreach (orcamento orc in orcsExcluir)
             {
                 try
                 {
@@ -475,14 +475,13 @@ namespace JalbeRix.Orcamento
                             listaFin.Add(linhaFin);
                     }
 
-                    var arrayFin = listaFin.ToArray();
                     try
                     {
                         // Each delimited FIN line is rebuilt as record code plus payload, for
                         // example "002" followed by the fixed-width customer block. This lets the
                         // parsing below use the same fixed offsets for both file formats. A line
                         // that does not split into exactly two fields is dropped.
-                        txtFin = arrayFin.Select(l => l[0] + l[1]).ToArray();
+                        txtFin = listaFin.Select(l => l[0] + l[1]).ToArray();
                     }
                     catch (Exception) { return; }
                 }
@@ -581,7 +580,6 @@ namespace JalbeRix.Orcamento
                 //BLOCO DO PAGAMENTO
                 if (Completo)
                 {
-                    var linhasPagamentos = txtFin.Where(l => l.StartsWith("004")).ToArray();
                     // The layout mirrors the 004 record written on export: code 3, payment code 2,
                     // description 16, value 12, special flag 1, ID 20. Padding makes the fields
                     // before the ID always present. SplitFixo trims the last field to whatever
@@ -881,7 +879,7 @@ namespace JalbeRix.Orcamento
             // already loaded, and the exchanges go to OrcamentoAtivo.
             RecuperaFIN(OrcamentoAtivo, true);           
 
-            if (OrcamentoAtivo.Validade != new DateTime(1, 1, 1))
+            if (OrcamentoAtivo.Validade != DateTime.MinValue)
                 if (OrcamentoAtivo.Validade.Ticks < DateTime.Now.Ticks)
                 {
                     // An expired quote is archived when it is opened, and an empty quote is left

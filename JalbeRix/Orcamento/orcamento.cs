@@ -22,7 +22,7 @@ namespace JalbeRix.Orcamento
         public List<pagOrc> ListaPagamento { get; set; } = new List<pagOrc>();
         public string Obs { get; set; }
         /// <summary>
-        /// DateTime(1,1,1) when the quote gives no expiry.
+        /// DateTime.MinValue when the quote gives no expiry.
         /// </summary>
         public DateTime Validade { get; set; }
         public string BloqueadoPor { get; set; }

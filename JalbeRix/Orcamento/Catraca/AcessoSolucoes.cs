@@ -75,7 +75,7 @@ namespace JalbeRix.Orcamento.Catraca
         }
         #endregion
 
-        #region Viladações/Configurações
+        #region Validações/Configurações
         private bool VerificarConfiguracoes()
         {
             // Reads the folder on every call, so a changed setting takes effect without restart; a
