@@ -12,7 +12,12 @@ if [ -n "$faltam" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $faltam >/dev/null
 fi
 versao=$(ls /etc/postgresql | sort -n | tail -1)
-pg_ctlcluster "$versao" main start 2>/dev/null || pg_ctlcluster "$versao" main status >/dev/null
+if ! pg_ctlcluster "$versao" main status >/dev/null 2>&1; then
+  # A server that is down holds no locks: those left in a machine image may name a PID that
+  # another process holds now, and PostgreSQL would refuse to start.
+  rm -f /var/run/postgresql/.s.PGSQL.* "/var/lib/postgresql/$versao/main/postmaster.pid"
+  pg_ctlcluster "$versao" main start
+fi
 su postgres -c "psql -qtAc \"SELECT 1 FROM pg_roles WHERE rolname='welrorel'\"" | grep -q 1 \
   || su postgres -c "psql -qc \"CREATE ROLE welrorel LOGIN PASSWORD 'welrorel'\""
 su postgres -c "psql -qtAc \"SELECT 1 FROM pg_database WHERE datname='welrorel'\"" | grep -q 1 \
